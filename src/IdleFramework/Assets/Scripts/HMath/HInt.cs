@@ -65,7 +65,8 @@ namespace IdleEngine.HMath
             unchecked
             {
                 int hashCode = isPositive.GetHashCode();
-                hashCode = (hashCode * 397) ^ (values != null ? values.GetHashCode() : 0);
+                for (int i = 0; i < maxIndex; i++)
+                    hashCode = (hashCode * 397) ^ values[i];
                 hashCode = (hashCode * 397) ^ maxIndex;
                 return hashCode;
             }
@@ -186,6 +187,7 @@ namespace IdleEngine.HMath
                 }
             }
 
+            result.Trim();
             return result;
         }
 
