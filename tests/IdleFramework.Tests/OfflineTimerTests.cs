@@ -24,9 +24,10 @@ namespace IdleEngine.Tests
             Send(timer, "OnEnable");
             Assert.AreEqual(0, reports.Count);
 
+            DateTime before = DateTime.Now;
             Send(timer, "OnApplicationFocus", false);
             DateTime left = DateTime.Parse(PlayerPrefs.GetString("offlineTime"), CultureInfo.InvariantCulture);
-            Assert.That(left, Is.EqualTo(DateTime.Now).Within(TimeSpan.FromSeconds(5)));
+            Assert.That(left, Is.InRange(before, DateTime.Now));
             string anHourAgo = DateTime.Now.AddHours(-1).ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("offlineTime", anHourAgo);
             Send(timer, "OnApplicationPause", true);

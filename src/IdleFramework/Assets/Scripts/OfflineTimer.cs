@@ -73,7 +73,7 @@ namespace IdleEngine
         {
             if (LoadOfflineTimeExpended() == Expended) { 
                 DateTime now = DateTime.Now;
-                string dateTime = now.ToString(CultureInfo.InvariantCulture);
+                string dateTime = now.ToString("o", CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString(offlinetimeKey, dateTime);
                 MarkOfflineModeNotExpended();
             }
