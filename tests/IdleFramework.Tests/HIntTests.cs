@@ -17,6 +17,7 @@ namespace IdleEngine.Tests
             Assert.AreEqual("2502", (new HInt(1001) * 2.5).ToString());
             Assert.AreEqual("-2002", (new HInt(1001) * -2).ToString());
             Assert.AreEqual("123456789000", (new HInt(123456789) * 1000).ToString());
+            Assert.AreEqual("1000000000000000", (new HInt(1000) * 1e12).ToString());
             Assert.AreEqual("-750", (new HInt(1500) / -2).ToString());
             Assert.Throws<DivideByZeroException>(() => { HInt unused = new HInt(1500) / 0; });
 
@@ -49,6 +50,7 @@ namespace IdleEngine.Tests
         public void WritesDigitsAndShortForm()
         {
             Assert.AreEqual("1000001000", new HInt(1000001000).ToString());
+            Assert.AreEqual("3000000000", ((HInt)3e9f).ToString());
             Assert.AreEqual("1.50K", new HInt(1500).Repr());
             Assert.AreEqual("15.5M", new HInt(15500000).Repr());
             Assert.AreEqual("1.23B", new HInt(1234567890).Repr());

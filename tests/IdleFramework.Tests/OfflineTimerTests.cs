@@ -39,6 +39,7 @@ namespace IdleEngine.Tests
             Assert.That(reports[0], Is.EqualTo(TimeSpan.FromHours(1)).Within(TimeSpan.FromSeconds(5)));
 
             timer.MarkOfflineModeExpended();
+            Send(timer, "OnApplicationPause", false);
             Send(timer, "OnApplicationFocus", true);
             Send(timer, "OnEnable");
             Assert.AreEqual(1, reports.Count);

@@ -92,7 +92,7 @@ namespace IdleEngine
 
         void OnApplicationPause(bool pauseStatus)
         {
-            SaveGoingIntoOfflineModeDate();
+            if (pauseStatus) SaveGoingIntoOfflineModeDate();
         }
 
         private TimeSpan CalculateOfflineModeTimeSpan()

@@ -57,7 +57,7 @@ namespace IdleEngine.HMath
         
         public static implicit operator HInt(float value)
         {
-            return new HInt((int)value);
+            return Math.Abs(value) >= int.MaxValue ? new HInt(1) * value : new HInt((int)value);
         }
 
         public override int GetHashCode()
@@ -363,7 +363,7 @@ namespace IdleEngine.HMath
 
         private static double GetNext3DecimalPlaces(double value)
         {
-            return (value - (int)value) * 1000;
+            return (value - Math.Truncate(value)) * 1000;
         }
 
         private void SetCarry(int carry, int index)
