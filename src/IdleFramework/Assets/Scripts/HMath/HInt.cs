@@ -30,12 +30,12 @@ namespace IdleEngine.HMath
             maxIndex = CalculateMaxIndex(value);
 
             values = new short[maxIndex];
-            values[0] = (short)(value % 1000);
+            values[0] = (short)(value % DigitBound);
             int j = 1;
-            while (value >= 1000)
+            while (value >= DigitBound)
             {
-                value = value / 1000;
-                values[j] = (short)(value % 1000);
+                value = value / DigitBound;
+                values[j] = (short)(value % DigitBound);
                 j++;
             }
         }
@@ -261,9 +261,9 @@ namespace IdleEngine.HMath
         private static int CalculateMaxIndex(int value)
         {
             int res = 1;
-            while (value >= 1000)
+            while (value >= DigitBound)
             {
-                value = value / 1000;
+                value = value / DigitBound;
                 res++;
             }
 
@@ -363,7 +363,7 @@ namespace IdleEngine.HMath
 
         private static double GetNext3DecimalPlaces(double value)
         {
-            return (value - Math.Truncate(value)) * 1000;
+            return (value - Math.Truncate(value)) * DigitBound;
         }
 
         private void SetCarry(int carry, int index)
