@@ -72,8 +72,7 @@ namespace IdleEngine
         private void SaveGoingIntoOfflineModeDate()
         {
             if (LoadOfflineTimeExpended() == Expended) { 
-                DateTime now = DateTime.Now;
-                string dateTime = now.ToString("o", CultureInfo.InvariantCulture);
+                string dateTime = DateTime.Now.ToString("o", CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString(offlinetimeKey, dateTime);
                 MarkOfflineModeNotExpended();
             }
@@ -97,10 +96,7 @@ namespace IdleEngine
 
         private TimeSpan CalculateOfflineModeTimeSpan()
         {
-            var dateTime = DateTime.Now;
-            var date = LoadTime();
-            var delta = dateTime - date;
-            return delta;
+            return DateTime.Now - LoadTime();
         }
 
         [Serializable]
